@@ -60,7 +60,7 @@ public class Personaje : MonoBehaviour
 
             isTouchingGround = false;
         }
-        else if (transform.position.y <= deadZone && win==false)
+        if (transform.position.y <= deadZone && win==false)
         {
             isAlive = false;
             logic.gameOver();

@@ -26,12 +26,6 @@ public class Platform1MovementScript : MonoBehaviour
             // Platform shifts by at most speed times step toward the target, never overshooting.
             transform.position = Vector3.MoveTowards(transform.position, position1.position, _speed * Time.deltaTime);
 
-            //Player parent
-            foreach (Transform child in transform)
-            {
-                child.transform.position = Vector3.MoveTowards(child.transform.position, position1.position, _speed * Time.deltaTime);
-            }
-
             // Switching within 0.3 units on x avoids waiting for an exact float match.
             if (Mathf.Abs(transform.position.x - position1.position.x) < 0.3f)
             {

@@ -23,8 +23,7 @@ public class Platform2Script : MonoBehaviour
 
         if (_switch == false)
         {
-            // Unlike Platform1, children are not moved separately and simply ride along with the
-            // parent.
+            // Children are not moved separately and simply ride along with the parent.
             transform.position = Vector3.MoveTowards(transform.position, position1.position, _speed * Time.deltaTime);
             if (Mathf.Abs(transform.position.x - position1.position.x) < 0.3f)
             {

@@ -78,10 +78,14 @@ public class GameTests
         {
             Box(killer, 0, 0);
         }
+        else
+        {
+            Input.held.Add(KeyCode.LeftArrow);
+        }
         Engine.Run(0.3f);
         Assert.True(logic.gameOverScreen.activeSelf);
         Assert.False(player.isAlive);
-        Assert.Equal(killer == null ? 0 : -1000000f, player.transform.position.x);
+        Assert.Equal(killer == null, player.transform.position.x > -1000000f);
     }
 
     [Fact]
@@ -180,7 +184,7 @@ public class GameTests
         script.minSpeed = script.maxSpeed = 10f;
         Engine.Run(0.2f);
         Assert.Equal(2 * side, platform.transform.position.x, 3);
-        Assert.Equal(first, child.position.x != platform.transform.position.x);
+        Assert.Equal(platform.transform.position.x, child.position.x, 3);
         Engine.Run(0.3f);
         Assert.True(script._switch);
         Engine.Run(2.3f);
