@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine, not Unity itself: only the members that the game's scripts call,
 // doing plain work, and its own loop (Engine) in the place of Unity's player loop and 2D physics.
 // No rendering, sound output, scenes, mass, side collisions or turning of colliders and children.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -100,9 +99,8 @@ public class MonoBehaviour : Behaviour
 }
 
 // A child keeps its place relative to its parent, so it rides along when the parent moves.
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
-    private readonly List<Transform> children = new();
     private Transform parentTransform;
     private Vector3 localPosition;
     public Quaternion rotation;
@@ -119,16 +117,12 @@ public class Transform : Component, IEnumerable
         set
         {
             Vector3 kept = position;
-            parentTransform?.children.Remove(this);
             parentTransform = value;
-            value?.children.Add(this);
             position = kept;
         }
     }
 
     public void Rotate(Vector3 eulers) => rotation.eulerAngles = rotation.eulerAngles + eulers;
-
-    public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 }
 
 public struct Vector2
