@@ -9,7 +9,7 @@ public class Enemigo : MonoBehaviour
     void Start()
     {
         // Half of the enemies spin each physics step by a random 2 to 24 degrees.
-        girar = Random.Range(0, 2) == 0 ? true : false;
+        girar = Random.Range(0, 2) == 0;
         rb = GetComponent<Rigidbody2D>();
     }
     void FixedUpdate()
