@@ -41,7 +41,8 @@ public class BladeMovementScript : MonoBehaviour
         }
 
        
-        // Any other collision clears the flag, so the blade resumes falling and spinning.
+        // Any other collision clears the flag, so the blade falls on its own again; once a
+        // platform has stopped it, it no longer spins.
         if (collision.gameObject.tag == "Platform" || collision.gameObject.tag=="Final Platform")
         {
             girar = false;
